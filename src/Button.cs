@@ -23,7 +23,7 @@ public class Button : MonoBehaviour
     }
     private void OnMouseUpAsButton()
     {
-        if (GameManager.Instance.GetGameState() == GameManager.EGameState.NA)
+        if (GameManager.Instance.GetGameState() == GameManager.EGameState.StartGame)
         {
             CradManager.Instance.HideEveryCard();
             CradManager.Instance.ShuffleCards();
@@ -52,7 +52,7 @@ public class Button : MonoBehaviour
     private void OnMouseDown()
     {
         
-        if (GameManager.Instance.GetGameState() == GameManager.EGameState.StandBy || GameManager.Instance.GetGameState() == GameManager.EGameState.NA||GameManager.Instance.GetGameState()==GameManager.EGameState.GameEnd)
+        if (GameManager.Instance.GetGameState() == GameManager.EGameState.StandBy || GameManager.Instance.GetGameState() == GameManager.EGameState.StartGame||GameManager.Instance.GetGameState()==GameManager.EGameState.GameEnd)
         {
             _spriteRenderer.color = new Color(.7f, .7f, .7f, .9f);
             AudioManager.Instance.PlaySfx(buttonAudio);

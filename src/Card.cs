@@ -35,7 +35,7 @@ public abstract class Card : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (GameManager.Instance.GetGameState() == GameManager.EGameState.NA) return;
+        if (GameManager.Instance.GetGameState() == GameManager.EGameState.StartGame) return;
         MoveToTarget();
     }
 
