@@ -56,7 +56,7 @@ public class GameManager : MonoBehaviour
     [SerializeField] private AudioClip rollD20;
 
     [SerializeField] private GameObject actionPointGameObject;
-    private List<GameObject> acionPointGameObjects = new List<GameObject>();
+    private List<GameObject> actionPointGameObjects = new List<GameObject>();
 
     private void Awake()
     {
@@ -222,20 +222,20 @@ public class GameManager : MonoBehaviour
 
     private void RefreshActionPointVisual()
     {
-        if (acionPointGameObjects.Count > 0)
+        if (actionPointGameObjects.Count > 0)
         {
-            foreach (var HPGameObject in acionPointGameObjects)
+            foreach (var actionPointObject in actionPointGameObjects)
             {
-                Destroy(HPGameObject);
+                Destroy(actionPointObject);
             }
-            acionPointGameObjects.Clear();
+            actionPointGameObjects.Clear();
         }
         
         var pos = new Vector3(-7f, -4.45f, 0f);
         for (int i = 0; i < actionPoint; i++)
         {
             var go=Instantiate(actionPointGameObject, pos, Quaternion.identity);
-            acionPointGameObjects.Add(go);
+            actionPointGameObjects.Add(go);
             pos.y += 0.5f;
         }
     }
