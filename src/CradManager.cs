@@ -102,7 +102,7 @@ public class CradManager : MonoBehaviour
     private void ReArrangeHand()
     {
         float boardIndex = 0.5f;
-        float handcount = ((float)CardHand.Count) / 2f;
+        float handcount = CardHand.Count / 2f;
 
         foreach (GameObject card in CardHand)
         {
@@ -162,7 +162,7 @@ public class CradManager : MonoBehaviour
         cardList.AddRange(CardHand);
 
         float boardIndex = 0.5f;
-        float handcount = ((float)cardList.Count) / 2f;
+        float handcount = cardList.Count / 2f;
 
         foreach (GameObject card in cardList)
         {
