@@ -134,13 +134,13 @@ public class CradManager : MonoBehaviour
     public void SetPickNewCard()
     {
         ShuffleCards(PickAbleCardPool);
-        GameObject s1 = Instantiate(PickAbleCardPool[0], new Vector3(-5, 0, 0), quaternion.identity);
-        GameObject s2 = Instantiate(PickAbleCardPool[1], new Vector3(0, 0, 0), quaternion.identity);
-        GameObject s3 = Instantiate(PickAbleCardPool[2], new Vector3(5, 0, 0), quaternion.identity);
+        GameObject leftCard = Instantiate(PickAbleCardPool[0], new Vector3(-5, 0, 0), quaternion.identity);
+        GameObject middleCard = Instantiate(PickAbleCardPool[1], new Vector3(0, 0, 0), quaternion.identity);
+        GameObject rightCard = Instantiate(PickAbleCardPool[2], new Vector3(5, 0, 0), quaternion.identity);
 
-        PickAbleCards.Add(s1);
-        PickAbleCards.Add(s2);
-        PickAbleCards.Add(s3);
+        PickAbleCards.Add(leftCard);
+        PickAbleCards.Add(middleCard);
+        PickAbleCards.Add(rightCard);
 
     }
 
@@ -184,9 +184,9 @@ public class CradManager : MonoBehaviour
 
         foreach (GameObject card in cardList)
         {
-            Card x= card.GetComponent<Card>();
-            x.SetDefaultPos(LibraryPos);
-            x.transform.position = LibraryPos ;
+            Card cardComponent= card.GetComponent<Card>();
+            cardComponent.SetDefaultPos(LibraryPos);
+            cardComponent.transform.position = LibraryPos ;
             card.SetActive(false);
 
         }
@@ -198,8 +198,8 @@ public class CradManager : MonoBehaviour
         int ListIndexLimit = listCount - 1;
         for (int i = 0; i < ListIndexLimit; i++)
         {
-            int randomCard = Random.Range(i, listCount);
-            (cards[i], cards[randomCard]) = (cards[randomCard], cards[i]);
+            int randomIndex = Random.Range(i, listCount);
+            (cards[i], cards[randomIndex]) = (cards[randomIndex], cards[i]);
         }
     }
 
@@ -210,8 +210,8 @@ public class CradManager : MonoBehaviour
         int ListIndexLimit = listCount - 1;
         for (int i = 0; i < ListIndexLimit; i++)
         {
-            int randomCard = Random.Range(i, listCount);
-            (cards[i], cards[randomCard]) = (cards[randomCard], cards[i]);
+            int randomIndex = Random.Range(i, listCount);
+            (cards[i], cards[randomIndex]) = (cards[randomIndex], cards[i]);
             
         }
     }

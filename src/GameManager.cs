@@ -252,9 +252,9 @@ public class GameManager : MonoBehaviour
 
     private void SetEnemy(int i)
     {
-        foreach (var v in _enemies)
+        foreach (var enemy in _enemies)
         {
-            v.gameObject.SetActive(false);
+            enemy.gameObject.SetActive(false);
         }
         currentEnemy = _enemies[i];
         currentEnemy.gameObject.SetActive(true);
